@@ -1,5 +1,14 @@
 using UnityEngine;
 
+public enum _SWIPE_TYPE
+{
+    _SWIPE_NONE,
+    _SWIPE_LEFT,
+    _SWIPE_RIGHT,
+    _SWIPE_UP,
+    _SWIPE_DOWN
+};
+
 /// <summary>
 /// Result of one swipe. pow grows with both distance and speed; Pow_Step is pow counted in steps of
 /// 60 and capped at 10.
