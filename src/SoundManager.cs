@@ -87,7 +87,7 @@ public class SoundManager : MonoBehaviour
 
     /// <summary>
     /// An out-of-range n is ignored. ClipName becomes the resource path s, not the clip's own name,
-    /// and name-based stop calls compare against that value.
+    /// and Play_Effect by name compares against that value.
     /// </summary>
     public void SoundClipLoad(int n,string s)
     {
@@ -251,7 +251,7 @@ public class SoundManager : MonoBehaviour
         try
         {
             // create a file to write to.
-            System.IO.FileStream FS = new System.IO.FileStream("Assets\\scripts\\util\\SoundDefine.cs", System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+            System.IO.FileStream FS = new System.IO.FileStream(DefineFileName, System.IO.FileMode.Create, System.IO.FileAccess.Write);
             System.IO.StreamWriter SW = new System.IO.StreamWriter(FS);
 
             if (SW != null)
@@ -362,11 +362,11 @@ public class SoundManager : MonoBehaviour
         if (n < 0 || n >= Effect_Clip.Length)
             return;
 
-        // Stops only the first source whose clip name matches, so overlapping copies of the same
+        // Stops only the first source that plays slot n's clip, so overlapping copies of the same
         // sound keep playing.
         for (int i = 0; i < Audio_Effect.Length; ++i)
         {
-            if (Audio_Effect[i] && Audio_Effect[i].clip && Audio_Effect[i].clip.name == Effect_Clip[n].ClipName)
+            if (Audio_Effect[i] && Audio_Effect[i].clip && Audio_Effect[i].clip == Effect_Clip[n].Clip)
             {
                 Debug.Log("snd stop-2");
                 Audio_Effect[i].Stop();
@@ -384,7 +384,7 @@ public class SoundManager : MonoBehaviour
 
         for (int i = 0; i < Audio_Effect.Length; ++i)
         {
-            if (Audio_Effect[i] && Audio_Effect[i].clip && Audio_Effect[i].clip.name == Effect_Clip[n].ClipName)
+            if (Audio_Effect[i] && Audio_Effect[i].clip && Audio_Effect[i].clip == Effect_Clip[n].Clip)
             {
                 Debug.Log("snd stop-2");
                 Audio_Effect[i].Stop();

@@ -223,6 +223,19 @@ public class SoundManagerTests
     }
 
     [Fact]
+    public void StopByNumberFindsTheSourceOfTheSlotsClipWhateverItsClipName()
+    {
+        SoundManager sm = Started();
+        AudioSource[] s = Sources(sm);
+        sm.SoundClipLoad(1, "Sound/coin");
+        sm.Play_Effect(SND_LIST.explosion);
+        sm.Play_Effect(1);
+        sm.Play_Effect_Stop_N(SND_LIST.explosion);
+        sm.Play_Effect_Stop_N(1);
+        Assert.False(s[2].isPlaying || s[3].isPlaying);
+    }
+
+    [Fact]
     public void StopFadeScalesPlayingVolumesFiveTimesThenStops()
     {
         SoundManager sm = Started();
@@ -285,5 +298,14 @@ public class SoundManagerTests
         Assert.Equal("bgm_stage", sm.Effect_Clip[4].ClipName);
         Assert.EndsWith("{\nexplosion=0,\ncoin,\njump_up,\npowerup,\nbgm_stage,\nbgm_title,\nexplosion_,\ncoin_,\njump_up_,\npowerup_,\n};", sm.Enum_String);
         Assert.Equal(sm.Enum_String, SoundManager.Clipboard);
+    }
+
+    [Fact]
+    public void GetData2ReplacesTheFileThatDefineFileNameNames()
+    {
+        SoundManager sm = NewManager();
+        File.WriteAllText(sm.DefineFileName, new string('x', 1000));
+        sm.SndName2();
+        Assert.Equal(sm.Enum_String + "\n", File.ReadAllText(sm.DefineFileName));
     }
 }
