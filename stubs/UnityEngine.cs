@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine. It is not Unity: it holds only the members that src/ calls, plus the
-// knobs a host needs (GameObject.all and components, MonoBehaviour.RunFrame, Resources.root,
+// knobs a host needs (GameObject.all and components, MonoBehaviour.RunFrame, Resources.root, Time.time,
 // Input.touches). No sound is made and there is no clipboard: AudioSource and GUIUtility only hold
 // what they are given.
 using System;
