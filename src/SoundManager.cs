@@ -498,7 +498,7 @@ public class SoundManager : MonoBehaviour
 	
 	public bool isPlaying(int num)
 	{
-        if (num < 0 || num >= Effect_Clip.Length)
+        if (num < 0 || num >= Audio_Effect.Length)
             return false;
 
         return Audio_Effect[num].isPlaying;

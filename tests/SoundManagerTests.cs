@@ -158,6 +158,8 @@ public class SoundManagerTests
         Assert.False(sm.isPlaying(4));
         Frames(0.6f);
         Assert.False(sm.isPlaying(2));
+        Array.Resize(ref sm.Effect_Clip, 33);
+        Assert.False(sm.isPlaying(32));
     }
 
     [Fact]
